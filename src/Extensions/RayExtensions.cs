@@ -3,6 +3,8 @@ using System;
 
 namespace SafeMoveCommon.Extensions
 {
+    using Math = System.Math;
+
     public static class RayExtensions
     {
         /// <summary>

@@ -4,6 +4,8 @@ using System.Linq;
 
 namespace SafeMoveCommon.Geometries
 {
+    using Math = System.Math;
+
     /// <summary>
     /// Bounding box of a segment swept by a sphere of the given radius.
     /// </summary>

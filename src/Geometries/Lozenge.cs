@@ -5,6 +5,8 @@ using System.Linq;
 
 namespace SafeMoveCommon.Geometries
 {
+    using Math = System.Math;
+
     /// <summary>
     /// Flat shape made of corner points, each grown by a sphere of the given radius.
     /// </summary>
