@@ -55,10 +55,9 @@ namespace SafeMoveCommon.Collections
                 return;
             var removed = list[index];
             list.RemoveAt(index);
-            // The item is disposed before Removed is raised, so handlers receive an already
-            // disposed object when disposeOnRemove is set.
-            DisposeObject(removed);
+            // Removed is raised before the item is disposed, so handlers still get a live object.
             RaiseRemoved(removed, index);
+            DisposeObject(removed);
         }
 
         public T this[int index]
@@ -90,8 +89,7 @@ namespace SafeMoveCommon.Collections
         /// </summary>
         public void AddRange(IEnumerable<T> items)
         {
-            items.ToList();
-            foreach (var item in items)
+            foreach (var item in items.ToList())
             {
                 Add(item);
             }

@@ -158,12 +158,12 @@ namespace SafeMoveCommon.Collections
         }
 
         /// <summary>
-        /// Only an equal item in the slot counts as a duplicate; a different item with the same Id
-        /// overwrites the slot.
+        /// Any item already in the slot counts as a duplicate, so an item never overwrites another
+        /// with the same Id.
         /// </summary>
         protected virtual void Add(T item, bool raiseEvent)
         {
-            if (Contains(item)) throw new InvalidOperationException("An item with that Id already exists");
+            if (Contains(item.Id)) throw new InvalidOperationException("An item with that Id already exists");
             items[GetIndex(item.Id)] = item;
             if (raiseEvent)
                 RaiseAdded(item);

@@ -38,6 +38,10 @@ namespace SafeMoveCommon.Collections
         /// </summary>
         public override void Insert(int index, T item)
         {
+            if (item != null)
+            {
+                item.ContainingCollection = this;
+            }
             Backup(UndoableNotificationListChange<T>.ChangeType.Added, item, index);
             base.Insert(index, item);
         }

@@ -35,8 +35,8 @@ namespace SafeMoveCommon.Collections
         }
 
         /// <summary>
-        /// The step is recorded before the base add, so a duplicate id that then throws still
-        /// leaves a recorded step and a set ContainingCollection.
+        /// The step is recorded after the base add, so a duplicate id that throws records no step,
+        /// though it leaves a set ContainingCollection.
         /// </summary>
         protected override void Add(T item, bool raiseEvent)
         {
@@ -47,8 +47,8 @@ namespace SafeMoveCommon.Collections
                 throw new InvalidOperationException("Item already in a collection, cannot add it.");
             }
             item.ContainingCollection = this;
-            Backup(SafeFunctionSetChange<T>.ChangeType.Added, item);
             base.Add(item, raiseEvent);
+            Backup(SafeFunctionSetChange<T>.ChangeType.Added, item);
         }
 
         /// <summary>

@@ -81,9 +81,8 @@ namespace SafeMoveCommon.Extensions
             }
             else if (await configuration.TryGetAttributeValue<string>(cfgDomain, "SINGLE", instanceName, "name", null) != null)
             {
-                var name = await GetJointName(configuration, "SINGLE", instanceName, 0, true);
-                // A single always keeps a locked joint name here, since true is passed as
-                // nullForLockedJoints; a locked joint is not filtered out as it is for robots.
+                var name = await GetJointName(configuration, "SINGLE", instanceName, 0, excludeLockedJoints);
+                // A locked joint is left out as it is for robots, unless excludeLockedJoints is false.
                 return !string.IsNullOrEmpty(name) ? new string[] { name } : new string[] { };
             }
             else
