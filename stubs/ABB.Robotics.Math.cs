@@ -86,14 +86,17 @@ namespace ABB.Robotics.Math
         private Vector3 translation;
 
         /// <summary>
-        /// Builds the rotation from a unit quaternion; a zero quaternion gives no rotation.
+        /// Builds the rotation that the quaternion stands for, whatever its length; a zero
+        /// quaternion gives no rotation.
         /// </summary>
         public Matrix4(Vector3 translation, Quaternion rotation)
         {
             double w = rotation.q1, x = rotation.q2, y = rotation.q3, z = rotation.q4;
-            this.xAxis = new Vector3(1 - 2 * (y * y + z * z), 2 * (x * y + w * z), 2 * (x * z - w * y));
-            this.yAxis = new Vector3(2 * (x * y - w * z), 1 - 2 * (x * x + z * z), 2 * (y * z + w * x));
-            this.zAxis = new Vector3(2 * (x * z + w * y), 2 * (y * z - w * x), 1 - 2 * (x * x + y * y));
+            double norm = w * w + x * x + y * y + z * z;
+            double s = norm > 0 ? 2 / norm : 0;
+            this.xAxis = new Vector3(1 - s * (y * y + z * z), s * (x * y + w * z), s * (x * z - w * y));
+            this.yAxis = new Vector3(s * (x * y - w * z), 1 - s * (x * x + z * z), s * (y * z + w * x));
+            this.zAxis = new Vector3(s * (x * z + w * y), s * (y * z - w * x), 1 - s * (x * x + y * y));
             this.translation = translation;
         }
 
