@@ -52,7 +52,7 @@ namespace SafeMoveCommon.Extensions
                 }
                 else
                 {
-                    dispatcher.Invoke(action);
+                    dispatcher.Invoke(DispatcherPriority.Send, action);
                 }
             }
         }
