@@ -1,7 +1,7 @@
 namespace SafeMoveCommon.Collections
 {
     /// <summary>
-    /// Notified when an undo step takes it out of, or records it in, a collection.
+    /// Notified when an undo step takes it out of a collection, or records its removal.
     /// </summary>
     public interface IUndoableCollectionItemWithDependencies
     {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using SafeMoveCommon.Events;
 
@@ -139,16 +140,18 @@ namespace SafeMoveCommon.Collections
         }
 
         /// <summary>
-        /// Sorting raises no event, so bound views are not told of the new order.
+        /// Sorting raises Reset, so bound views show the new order.
         /// </summary>
         public void Sort()
         {
             list.Sort();
+            RaiseCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         public void Sort(IComparer<T> comparer)
         {
             list.Sort(comparer);
+            RaiseCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         #region IList Implementation

@@ -47,6 +47,8 @@ namespace SafeMoveCommon.Collections
             {
                 // The setter key must equal the item's own Id because the slot is derived from Id.
                 if (value.Id != id) throw new InvalidOperationException("The index and the Id of the item must be the same");
+                // Setting the item already in the slot changes nothing, so it is not removed and disposed.
+                if (items[GetIndex(id)] == value) return;
 
                 if (items[GetIndex(id)] != null)
                 {

@@ -34,16 +34,17 @@ namespace SafeMoveCommon.Collections
         }
 
         /// <summary>
-        /// Backup runs before insertion and records the requested index.
+        /// Backup runs after insertion and records the requested index, so an insertion past
+        /// Capacity records no step and leaves the item unowned.
         /// </summary>
         public override void Insert(int index, T item)
         {
+            base.Insert(index, item);
             if (item != null)
             {
                 item.ContainingCollection = this;
             }
             Backup(UndoableNotificationListChange<T>.ChangeType.Added, item, index);
-            base.Insert(index, item);
         }
 
         /// <summary>
@@ -77,8 +78,8 @@ namespace SafeMoveCommon.Collections
             {
                 throw new System.InvalidOperationException("Item already in a collection, cannot add it.");
             }
-            item.ContainingCollection = this;
             base.Add(item);
+            item.ContainingCollection = this;
             // Recorded after adding, using the index the item actually got.
             Backup(UndoableNotificationListChange<T>.ChangeType.Added, item, list.IndexOf(item));
         }

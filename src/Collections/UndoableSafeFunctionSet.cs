@@ -35,8 +35,8 @@ namespace SafeMoveCommon.Collections
         }
 
         /// <summary>
-        /// The step is recorded after the base add, so a duplicate id that throws records no step,
-        /// though it leaves a set ContainingCollection.
+        /// The step and the ContainingCollection are set after the base add, so a duplicate id that
+        /// throws leaves neither.
         /// </summary>
         protected override void Add(T item, bool raiseEvent)
         {
@@ -46,8 +46,8 @@ namespace SafeMoveCommon.Collections
             {
                 throw new InvalidOperationException("Item already in a collection, cannot add it.");
             }
-            item.ContainingCollection = this;
             base.Add(item, raiseEvent);
+            item.ContainingCollection = this;
             Backup(SafeFunctionSetChange<T>.ChangeType.Added, item);
         }
 
@@ -131,8 +131,7 @@ namespace SafeMoveCommon.Collections
             private ChangeType change;
 
             /// <summary>
-            /// An item with dependencies is notified on every step it enters, whether added or
-            /// removed.
+            /// An item with dependencies is notified when a removal step is recorded for it.
             /// </summary>
             public SafeFunctionSetChange(UndoableSafeFunctionSet<TChangeObj> set, ChangeType change, TChangeObj item, int id)
             {
@@ -140,7 +139,7 @@ namespace SafeMoveCommon.Collections
                 this.change = change;
                 this.item = item;
                 this.id = id;
-                if (item is IUndoableCollectionItemWithDependencies dep)
+                if (change == ChangeType.Removed && item is IUndoableCollectionItemWithDependencies dep)
                     dep.RemovedFromCollection();
             }
 

@@ -49,30 +49,29 @@ namespace SafeMoveCommon.Geometries
 
 
         /// <summary>
-        /// Builds a box of eight corners centred on the pose origin. Half sizes already include the
-        /// radius, and Radius is added again in GetBoundingBox, so the box extends by twice the
-        /// radius in x and y.
+        /// Builds the corners of a width by height rectangle centred on the pose origin; Radius is
+        /// added to them in GetBoundingBox, as for the other constructor.
         /// </summary>
         public Lozenge(Matrix4 pose, double width, double height, double radius)
         {
             this.Radius = radius;
 
-            double halfWidth = width / 2.0 + radius;
-            double halfHeight = height / 2.0 + radius;
+            double halfWidth = width / 2.0;
+            double halfHeight = height / 2.0;
 
             List<Vector3> points = new List<Vector3>();
 
             // base, counter clockwise
-            points.Add(new Vector3(-halfWidth, -halfHeight, this.Radius));
-            points.Add(new Vector3(halfWidth, -halfHeight, this.Radius));
-            points.Add(new Vector3(halfWidth, halfHeight, this.Radius));
-            points.Add(new Vector3(-halfWidth, halfHeight, this.Radius));
+            points.Add(new Vector3(-halfWidth, -halfHeight, 0));
+            points.Add(new Vector3(halfWidth, -halfHeight, 0));
+            points.Add(new Vector3(halfWidth, halfHeight, 0));
+            points.Add(new Vector3(-halfWidth, halfHeight, 0));
 
-            // top
-            points.Add(new Vector3(-halfWidth, -halfHeight, -this.Radius));
-            points.Add(new Vector3(halfWidth, -halfHeight, -this.Radius));
-            points.Add(new Vector3(halfWidth, halfHeight, -this.Radius));
-            points.Add(new Vector3(-halfWidth, halfHeight, -this.Radius));
+            // top, on the same corners: GetBoundingBox adds the radius above and below
+            points.Add(new Vector3(-halfWidth, -halfHeight, 0));
+            points.Add(new Vector3(halfWidth, -halfHeight, 0));
+            points.Add(new Vector3(halfWidth, halfHeight, 0));
+            points.Add(new Vector3(-halfWidth, halfHeight, 0));
 
             // Corners are built in the local frame and only then moved into world space by the
             // pose.

@@ -29,6 +29,23 @@ namespace SafeMoveCommon.Tests
         }
     }
 
+    /// <summary>
+    /// Item that counts how often an undo step tells it that it left its collection.
+    /// </summary>
+    public class DependentItem : Item, IUndoableCollectionItemWithDependencies
+    {
+        public DependentItem(int id) : base(id)
+        {
+        }
+
+        public int Removals { get; private set; }
+
+        public void RemovedFromCollection()
+        {
+            this.Removals++;
+        }
+    }
+
     public class NotificationListTests
     {
         [Fact]
@@ -95,6 +112,10 @@ namespace SafeMoveCommon.Tests
 
             set.Add(new Item(1));
             set.Add(new Item(2));
+            var two = set[2];
+            set[2] = two;
+            Assert.Same(two, set[2]);
+            Assert.False(two.Disposed);
             Assert.False(set.TryGetAvailableId(out id));
             Assert.Equal(-1, id);
 
@@ -152,8 +173,8 @@ namespace SafeMoveCommon.Tests
         [Fact]
         public void ListChangesAreUndoneAndRedone()
         {
-            Item first = new Item(), second = new Item(), unrecorded = new Item();
-            var list = new UndoableNotificationList<Item>(null);
+            Item first = new Item(), second = new Item(), unrecorded = new Item(), refused = new Item();
+            var list = new UndoableNotificationList<Item>(null, 3);
             list.Add(first);
             list.Add(second);
             list.Remove(first);
@@ -175,6 +196,9 @@ namespace SafeMoveCommon.Tests
             {
                 UndoRedoHelper.IsUndoSuspended = false;
             }
+            Assert.Throws<InvalidOperationException>(() => list.Add(refused));
+            Assert.Throws<InvalidOperationException>(() => list.Insert(0, refused));
+            Assert.Null(refused.ContainingCollection);
             UndoManager.Undo();
             Assert.Equal(new[] { first, unrecorded }, list);
             UndoManager.Undo();
@@ -183,7 +207,7 @@ namespace SafeMoveCommon.Tests
         [Fact]
         public void SetChangesAreUndoneAndRedone()
         {
-            Item one = new Item(1), two = new Item(2);
+            Item one = new DependentItem(1), two = new Item(2);
             var set = new UndoableSafeFunctionSet<Item>(null, 3, 1);
             set.Add(one);
             set.Add(two);
@@ -191,6 +215,7 @@ namespace SafeMoveCommon.Tests
 
             UndoManager.Undo();
             Assert.Same(one, set[1]);
+            Assert.Equal(1, ((DependentItem)one).Removals);
             UndoManager.Undo();
             Assert.False(set.Contains(2));
             UndoManager.Redo();
@@ -233,7 +258,9 @@ namespace SafeMoveCommon.Tests
             var set = new UndoableSafeFunctionSet<Item>(null, 4, 1);
             set.Add(first);
 
-            Assert.Throws<InvalidOperationException>(() => set.Add(new Item(1)));
+            var refused = new Item(1);
+            Assert.Throws<InvalidOperationException>(() => set.Add(refused));
+            Assert.Null(refused.ContainingCollection);
             UndoManager.Undo();
             Assert.Empty(set);
             UndoManager.Redo();

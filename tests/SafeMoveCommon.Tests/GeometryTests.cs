@@ -44,10 +44,10 @@ namespace SafeMoveCommon.Tests
             AssertPoint(-1, -1, -1, flat.min);
             AssertPoint(5, 3, 1, flat.max);
 
-            // Corners at x ±3, y ±2 and z ±1, turned to x ±2, y ±3, moved by 10 in x, then grown by 1.
+            // Corners at x ±2 and y ±1, turned to x ±1, y ±2, moved by 10 in x, then grown by 1.
             var posed = new Lozenge(new Matrix4(new Vector3(10, 0, 0), QuarterTurn), 4, 2, 1).GetBoundingBox();
-            AssertPoint(7, -4, -2, posed.min);
-            AssertPoint(13, 4, 2, posed.max);
+            AssertPoint(8, -3, -1, posed.min);
+            AssertPoint(12, 3, 1, posed.max);
 
             Assert.Throws<ArgumentException>(() => new Lozenge(new[] { new Vector3(0, 0, 0), new Vector3(4, 0, 0), new Vector3(4, 2, 0) }, 1));
             Assert.Throws<ArgumentException>(() => new Lozenge(new[] { new Vector3(0, 0, 0), new Vector3(4, 0, 0), new Vector3(4, 2, 0), new Vector3(0, 2, 1) }, 1));
