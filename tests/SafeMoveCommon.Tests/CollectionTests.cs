@@ -207,7 +207,8 @@ namespace SafeMoveCommon.Tests
         [Fact]
         public void SetChangesAreUndoneAndRedone()
         {
-            Item one = new DependentItem(1), two = new Item(2);
+            var one = new DependentItem(1);
+            var two = new Item(2);
             var set = new UndoableSafeFunctionSet<Item>(null, 3, 1);
             set.Add(one);
             set.Add(two);
@@ -215,7 +216,7 @@ namespace SafeMoveCommon.Tests
 
             UndoManager.Undo();
             Assert.Same(one, set[1]);
-            Assert.Equal(1, ((DependentItem)one).Removals);
+            Assert.Equal(1, one.Removals);
             UndoManager.Undo();
             Assert.False(set.Contains(2));
             UndoManager.Redo();
