@@ -26,13 +26,13 @@ namespace SafeMoveCommon.Extensions
         /// </summary>
         public static Vector3 ElementMax(this Vector3 a, Vector3 b)
         {
-            var min = new Vector3();
+            var max = new Vector3();
 
-            min.x = Math.Max(a.x, b.x);
-            min.y = Math.Max(a.y, b.y);
-            min.z = Math.Max(a.z, b.z);
+            max.x = Math.Max(a.x, b.x);
+            max.y = Math.Max(a.y, b.y);
+            max.z = Math.Max(a.z, b.z);
 
-            return min;
+            return max;
         }
     }
 }
