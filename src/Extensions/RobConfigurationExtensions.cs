@@ -112,7 +112,7 @@ namespace SafeMoveCommon.Extensions
             // SINGLE instances have one joint attribute without an index, so jointId is ignored
             // for them.
             var jointName = type.Equals("SINGLE") ?
-                await configuration.TryGetAttributeValue<string>("MOC", type, instanceName, "use_joint", null) :
+                await configuration.TryGetAttributeValue<string>(cfgDomain, type, instanceName, "use_joint", null) :
                 await configuration.TryGetAttributeValue<string>(cfgDomain, type, instanceName, $"use_joint_{ jointId }", null);
 
             // A joint counts as locked when its name contains "locked", in any case.
@@ -130,11 +130,11 @@ namespace SafeMoveCommon.Extensions
         /// </summary>
         public static async Task<Tuple<int, double, double>> GetJointLimit(this RobConfiguration configuration, string jointName)
         {
-            int jointId = await configuration.GetAttributeValue<int>("MOC", "JOINT", jointName, "logical_axis");
-            string armName = await configuration.GetAttributeValue<string>("MOC", "JOINT", jointName, "use_arm");
+            int jointId = await configuration.GetAttributeValue<int>(cfgDomain, "JOINT", jointName, "logical_axis");
+            string armName = await configuration.GetAttributeValue<string>(cfgDomain, "JOINT", jointName, "use_arm");
 
-            double lowerBound = await configuration.TryGetAttributeValue<double>("MOC", "ARM", armName, "lower_joint_bound", 0);
-            double upperBound = await configuration.TryGetAttributeValue<double>("MOC", "ARM", armName, "upper_joint_bound", 0);
+            double lowerBound = await configuration.TryGetAttributeValue<double>(cfgDomain, "ARM", armName, "lower_joint_bound", 0);
+            double upperBound = await configuration.TryGetAttributeValue<double>(cfgDomain, "ARM", armName, "upper_joint_bound", 0);
 
             return new Tuple<int, double, double>(jointId, lowerBound, upperBound);
         }
