@@ -18,7 +18,7 @@ namespace SafeMoveCommon.Extensions
 
         public static IEnumerable<Vector3> GetAllVertices(this GraphicComponent gc)
         {
-            return GetAllVertices((IEnumerable<GraphicComponent>)new GraphicComponent[] { gc });
+            return GetAllVertices(new GraphicComponent[] { gc });
         }
 
         /// <summary>
