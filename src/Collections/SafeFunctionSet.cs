@@ -98,14 +98,14 @@ namespace SafeMoveCommon.Collections
                     disposable.Dispose();
                 }
                 return true;
-            };
+            }
             return false;
         }
 
         public bool Contains(T item)
         {
             // True only when the slot holds this same item, not just any item with the same Id.
-            return Contains(item.Id) ? items[GetIndex(item.Id)].Equals(item) : false;
+            return Contains(item.Id) && items[GetIndex(item.Id)].Equals(item);
         }
 
         public bool Contains(int id)
