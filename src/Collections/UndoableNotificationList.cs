@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using RobotStudio.API.Core;
 using SafeMoveCommon.UndoRedo;
 
@@ -27,7 +29,7 @@ namespace SafeMoveCommon.Collections
         /// The base never disposes on removal; disposal is decided here depending on whether an
         /// undo step still holds the item.
         /// </summary>
-        public UndoableNotificationList(IUndoableObject undoRedoParent, System.Collections.Generic.IEnumerable<T> elements, int capacity = int.MaxValue, bool disposeOnUndoChangeDispose = true) : base(elements, capacity, false)
+        public UndoableNotificationList(IUndoableObject undoRedoParent, IEnumerable<T> elements, int capacity = int.MaxValue, bool disposeOnUndoChangeDispose = true) : base(elements, capacity, false)
         {
             this.disposeOnUndoChangeDispose = disposeOnUndoChangeDispose;
             this.undoRedoParent = undoRedoParent;
@@ -62,7 +64,7 @@ namespace SafeMoveCommon.Collections
             base.RemoveAt(index);
             // Disposed now only when no undo step was recorded; otherwise the step disposes it
             // once it is discarded.
-            if (!state && disposeOnUndoChangeDispose && item is System.IDisposable disposable)
+            if (!state && disposeOnUndoChangeDispose && item is IDisposable disposable)
                 disposable.Dispose();
         }
 
@@ -76,7 +78,7 @@ namespace SafeMoveCommon.Collections
                 return;
             if (item.ContainingCollection != null)
             {
-                throw new System.InvalidOperationException("Item already in a collection, cannot add it.");
+                throw new InvalidOperationException("Item already in a collection, cannot add it.");
             }
             base.Add(item);
             item.ContainingCollection = this;
@@ -115,7 +117,7 @@ namespace SafeMoveCommon.Collections
             return false;
         }
 
-        private class UndoableNotificationListChange<TChangeObj> : IUndoChange, System.IDisposable where TChangeObj : IUndoableCollectionItem
+        private class UndoableNotificationListChange<TChangeObj> : IUndoChange, IDisposable where TChangeObj : IUndoableCollectionItem
         {
             private UndoableNotificationList<TChangeObj> list;
             private TChangeObj item;
@@ -156,15 +158,15 @@ namespace SafeMoveCommon.Collections
             {
                 switch (change)
                 {
-                    case UndoableNotificationListChange<TChangeObj>.ChangeType.Added:
+                    case ChangeType.Added:
                         using (new SuspendUndoRedoGuard(list))
                             list.RemoveItemNoUndo(index);
-                        change = UndoableNotificationListChange<TChangeObj>.ChangeType.Removed;
+                        change = ChangeType.Removed;
                         break;
-                    case UndoableNotificationListChange<TChangeObj>.ChangeType.Removed:
+                    case ChangeType.Removed:
                         using (new SuspendUndoRedoGuard(list))
                             list.Insert(index, item);
-                        change = UndoableNotificationListChange<TChangeObj>.ChangeType.Added;
+                        change = ChangeType.Added;
                         break;
                 }
             }
@@ -175,7 +177,7 @@ namespace SafeMoveCommon.Collections
             /// </summary>
             public void Dispose()
             {
-                if (change == UndoableNotificationListChange<TChangeObj>.ChangeType.Removed && list.disposeOnUndoChangeDispose && item is System.IDisposable disposable)
+                if (change == ChangeType.Removed && list.disposeOnUndoChangeDispose && item is IDisposable disposable)
                     disposable.Dispose();
             }
 

@@ -66,7 +66,7 @@ namespace SafeMoveCommon.Collections
             var state = toRemove != null && Backup(SafeFunctionSetChange<T>.ChangeType.Removed, toRemove);
             var res = base.Remove(id);
             // Disposed immediately only if no undo step keeps the item for re-adding.
-            if (!state && disposeOnUndoChangeDispose && toRemove is System.IDisposable disposable)
+            if (!state && disposeOnUndoChangeDispose && toRemove is IDisposable disposable)
                 disposable.Dispose();
             return res;
         }
@@ -113,8 +113,8 @@ namespace SafeMoveCommon.Collections
             {
                 newItems[GetIndex(item.Id)] = item;
             }
-            var added = newItems.Where(i => i != null && !(items[GetIndex(i.Id)] == i)).ToArray();
-            var removed = items.Where(i => i != null && !(newItems[GetIndex(i.Id)] == i)).ToArray();
+            var added = newItems.Where(i => i != null && items[GetIndex(i.Id)] != i).ToArray();
+            var removed = items.Where(i => i != null && newItems[GetIndex(i.Id)] != i).ToArray();
             items = newItems;
             // Removed is raised without a collection event; the following Reset from the add
             // covers both.
@@ -122,7 +122,7 @@ namespace SafeMoveCommon.Collections
             RaiseAdded(added, true);
         }
 
-        private class SafeFunctionSetChange<TChangeObj> : IUndoChange, System.IDisposable where TChangeObj : class, ISafeFunctionSetItem, IUndoableCollectionItem
+        private class SafeFunctionSetChange<TChangeObj> : IUndoChange, IDisposable where TChangeObj : class, ISafeFunctionSetItem, IUndoableCollectionItem
         {
 
             private UndoableSafeFunctionSet<TChangeObj> set;
@@ -169,19 +169,19 @@ namespace SafeMoveCommon.Collections
             {
                 switch (change)
                 {
-                    case SafeFunctionSetChange<TChangeObj>.ChangeType.Added:
+                    case ChangeType.Added:
                         // Removal uses the id captured when the step was recorded, not the item's
                         // current Id.
                         using (new SuspendUndoRedoGuard(set))
                             set.RemoveItemNoUndo(id);
                         if (item is IUndoableCollectionItemWithDependencies dep)
                             dep.RemovedFromCollection();
-                        change = SafeFunctionSetChange<TChangeObj>.ChangeType.Removed;
+                        change = ChangeType.Removed;
                         break;
-                    case SafeFunctionSetChange<TChangeObj>.ChangeType.Removed:
+                    case ChangeType.Removed:
                         using (new SuspendUndoRedoGuard(set))
                             set.Add(item);
-                        change = SafeFunctionSetChange<TChangeObj>.ChangeType.Added;
+                        change = ChangeType.Added;
                         break;
                 }
             }
@@ -191,7 +191,7 @@ namespace SafeMoveCommon.Collections
             /// </summary>
             public void Dispose()
             {
-                if (change == SafeFunctionSetChange<TChangeObj>.ChangeType.Removed && set.disposeOnUndoChangeDispose && item is System.IDisposable disposable)
+                if (change == ChangeType.Removed && set.disposeOnUndoChangeDispose && item is IDisposable disposable)
                     disposable.Dispose();
             }
 
