@@ -25,7 +25,7 @@ namespace SafeMoveCommon.Extensions
                 {
                     action.Invoke();
                 }
-                catch (System.Exception e)
+                catch (Exception e)
                 {
                     if (throwException)
                         throw;

@@ -43,7 +43,7 @@ namespace SafeMoveCommon.GUI.Behaviors
             }
         }
 
-        private static void comboBox_DropDownOpened(object sender, System.EventArgs e)
+        private static void comboBox_DropDownOpened(object sender, EventArgs e)
         {
             if (sender is ComboBox comboBox)
             {
